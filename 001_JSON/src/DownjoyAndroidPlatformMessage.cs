@@ -1,0 +1,10 @@
+using UnityEngine;
+using Boomlagoon.JSON;
+
+/// <summary>
+/// Takes no platform-specific callbacks beyond the PlatformMessage base.
+/// </summary>
+public class DownjoyAndroidPlatformMessage : PlatformMessage
+{
+	
+}

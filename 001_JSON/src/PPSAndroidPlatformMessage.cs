@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class PPSAndroidPlatformMessage : PlatformMessage 
+{
+	public int m_ExitFrame = 0;
+	
+	public void OnExitGame(string sResult)
+	{
+		Application.Quit();
+	}
+
+	public void Update()
+	{
+		if (Input.GetKey(KeyCode.Escape) 
+			&& GetPlatformInterface().IsLogined()
+			&& m_ExitFrame <= 0)
+		{
+			// Escape is polled with GetKey, so this holds back repeat Exit calls for five frames.
+			m_ExitFrame = 5;
+			GetPlatformInterface().Exit();
+        }
+
+        //此代码为了解决PPS安卓平台bug(连续调用两次exit)
+        if (m_ExitFrame > 0)
+        {
+			m_ExitFrame--;
+		}
+	}	
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no handlers of its own; it only inherits from PlatformMessage.
+/// </summary>
+public class WDJAndroidPlatformMessage : PlatformMessage 
+{
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityUtility;
+
+/// <summary>
+/// Adds no handlers of its own; it only inherits from PlatformMessage.
+/// </summary>
+public class YYBAndroidPlatformMessage : PlatformMessage 
+{
+
+}

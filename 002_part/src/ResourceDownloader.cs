@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class ResourceDownloader : Downloader 
+{
+	public override void	OnDownload(AssetBundle assetbundle, byte[] bytes)
+	{
+		MyAssetBundle mb = MyAssetBundle.GetInstance();
+		{
+			if(assetbundle != null)
+			{
+				ResourceManager.OnDownloadAssetbundle(m_MyName.Replace("_", "/"), assetbundle);
+			} 
+		}
+		mb.SetDownloadOK(m_MyName, IsLocal());
+    }
+}
