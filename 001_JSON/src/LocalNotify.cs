@@ -91,6 +91,12 @@ public class LocalNotify : MonoBehaviour
 	}
 
 	void CleanNotification() {
+	#if UNITY_ANDROID && !UNITY_EDITOR
+		if(m_JavaClass == null) {
+			m_JavaClass = new AndroidJavaClass("com.griffin.android.gameplugins.helper.LocalNotify");
+		}
+		m_JavaClass.CallStatic("cancelAlarm");
+	#endif
 	}
 
 	#endregion

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Boomlagoon.JSON;
 using LitJson;
+using UnityUtility;
 
 public class UCAndroidPlatformMessage : PlatformMessage 
 {

@@ -75,7 +75,7 @@ public class YYBAndroidPlatform : PlatformInterface
     	                                           BindingFlags.Public | 
 		                                           BindingFlags.FlattenHierarchy );
 		
-		return m.Invoke( null, new object[] { sPath, objMessage.gameObject } );
+		return m.Invoke( null, new object[] { sPath } );
 	}
 
 	public override void PayJSON(JSONObject obj)

@@ -506,9 +506,9 @@ public class LuaOnWillRenderObject : BaseMessage
 [ExecuteInEditMode]
 public class LuaReset : BaseMessage
 {
-	void Start()
+	void Reset()
 	{
-		ThisCallFunction("Start", this);
+		ThisCallFunction("Reset", this);
 	}
 }
 

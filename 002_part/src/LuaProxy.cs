@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 
 public partial class LocalScript {
-    public static Dictionary<string, string> m_Scripts;
 
     public static string GetCode(string sFullPath) {
         Init();
@@ -206,6 +205,7 @@ public class LuaProxy : MonoBehaviour {
     }
 
     public void LuaCollect() {
+        DoString("collectgarbage(\"collect\")", "LuaCollect");
     }
 
     public void RealLuaReset() {

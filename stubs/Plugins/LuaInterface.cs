@@ -1,0 +1,68 @@
+// Stand-in for the LuaInterface plugin (outside code), handed on to NLua: LuaState runs the scripts, and
+// LuaFunction and LuaTable are NLua's own, so functions and tables pass between Lua and C# unchanged.
+global using LuaFunction = NLua.LuaFunction;
+global using LuaTable = NLua.LuaTable;
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using NLua;
+
+namespace LuaInterface
+{
+    public class LuaState : IDisposable
+    {
+        private Lua m_Lua = new Lua();
+
+        // Scripts reach the game's classes through the CLR package (import).
+        public LuaState()
+        {
+            m_Lua.LoadCLRPackage();
+        }
+
+        // Runs the chunk with env as its globals, or the state's globals when env is null.
+        public object[] DoString(string chunk, string chunkName, LuaTable env)
+        {
+            if (env == null)
+            {
+                return m_Lua.DoString(chunk, chunkName);
+            }
+            object[] loaded = m_Lua.GetFunction("load").Call(chunk, chunkName, "t", env);
+            if (loaded[0] == null)
+            {
+                throw new NLua.Exceptions.LuaScriptException((string)loaded[1], chunkName);
+            }
+            return ((LuaFunction)loaded[0]).Call();
+        }
+
+        // The function at a dotted path, or null.
+        public LuaFunction GetFunction(string fullPath)
+        {
+            return m_Lua[fullPath] as LuaFunction;
+        }
+
+        public LuaTable GetTable(string fullPath)
+        {
+            return m_Lua[fullPath] as LuaTable;
+        }
+
+        // The table's entries; null for a missing table.
+        public ListDictionary GetTableDict(LuaTable table)
+        {
+            if (table == null)
+            {
+                return null;
+            }
+            ListDictionary dict = new ListDictionary();
+            foreach (KeyValuePair<object, object> kv in m_Lua.GetTableDict(table))
+            {
+                dict[kv.Key] = kv.Value;
+            }
+            return dict;
+        }
+
+        public void Dispose()
+        {
+            m_Lua.Dispose();
+        }
+    }
+}
