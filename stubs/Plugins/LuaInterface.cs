@@ -34,15 +34,27 @@ namespace LuaInterface
             return ((LuaFunction)loaded[0]).Call();
         }
 
-        // The function at a dotted path, or null.
+        // The value at a dotted path, or null where a part of it is missing.
+        private object GetPath(string fullPath)
+        {
+            string[] parts = fullPath.Split('.');
+            object o = m_Lua[parts[0]];
+            for (int i = 1; i < parts.Length && o != null; i++)
+            {
+                LuaTable t = o as LuaTable;
+                o = t == null ? null : t[parts[i]];
+            }
+            return o;
+        }
+
         public LuaFunction GetFunction(string fullPath)
         {
-            return m_Lua[fullPath] as LuaFunction;
+            return GetPath(fullPath) as LuaFunction;
         }
 
         public LuaTable GetTable(string fullPath)
         {
-            return m_Lua[fullPath] as LuaTable;
+            return GetPath(fullPath) as LuaTable;
         }
 
         // The table's entries; null for a missing table.
