@@ -159,4 +159,47 @@ public class LuaLayerTests : EngineTest
         proxy.DoString("function read(p, text) local o = p:JSONDeserializeObject(text) return o.name, o['list'][1] end");
         Assert.Equal(new object[] { "x", 6L }, proxy.CallFunction("read", proxy, "{\"name\":\"x\",\"list\":[5,6]}"));
     }
+
+    [Fact]
+    public void LuaResetRebuildsTheState30FramesLater()
+    {
+        LuaProxy proxy = BootLua();
+        proxy.Require("init");
+        proxy.DoString("kept = 1 function later() end");
+        LuaFrameCallOut callOut = LuaFrameCallOut.GetInstance();
+        callOut.m_Functions.Add(proxy.m_L.GetFunction("later"));
+        callOut.m_Frames.Add(1000);
+        EasyTouch.On_Drag += g => { };
+        Connection.GetInstance().m_Host = "127.0.0.1";
+        LuaInterface.LuaState oldState = proxy.m_L;
+
+        proxy.LuaReset();
+        EngineLoop.RunFrames(29);
+        Assert.Same(oldState, proxy.m_L);
+        Assert.True(proxy.IsReseting());
+        EngineLoop.Frame();
+
+        Assert.NotSame(oldState, proxy.m_L);
+        Assert.Null(proxy.DoString("return kept")[0]);
+        Assert.Empty(proxy.m_ScriptsLoaded);
+        Assert.Empty(callOut.m_Functions);
+        Assert.Null(EasyTouch.On_Drag);
+        Assert.Equal(string.Empty, Connection.GetInstance().m_Host);
+        Assert.True(Logged("OnCheckVersion"));
+    }
+
+    [Fact]
+    public void AFrameCallOutRunsOnItsFrame()
+    {
+        LuaProxy proxy = BootLua();
+        proxy.DoString("function later() ran = true end");
+        LuaFrameCallOut callOut = LuaFrameCallOut.GetInstance();
+        callOut.m_Functions.Add(proxy.m_L.GetFunction("later"));
+        callOut.m_Frames.Add(Time.frameCount + 3);
+        EngineLoop.RunFrames(2);
+        Assert.Null(proxy.DoString("return ran")[0]);
+        EngineLoop.Frame();
+        Assert.Equal(true, proxy.DoString("return ran")[0]);
+        Assert.Empty(callOut.m_Frames);
+    }
 }

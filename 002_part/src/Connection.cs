@@ -253,7 +253,7 @@ public class Connection : MonoBehaviour
         if (iRecvLen > 0)
         {
             // The link only counts as connected once the first bytes arrive. IsConnected requires
-            // m_FirstRecv > 0, and Update dispatches nothing before that.
+            // m_FirstRecv > 0.
             if (m_FirstRecv == 0)
             {
                 m_FirstRecv = iRecvLen;
@@ -493,7 +493,7 @@ public class Connection : MonoBehaviour
                     ResetData();
                 }
                 // Called directly rather than queued, because the queues were just emptied and
-                // Update only dispatches while connected.
+                // Update only dispatches while a socket exists.
                 OnEvent("OnDisconnected");
             }
         }
@@ -630,8 +630,8 @@ public class Connection : MonoBehaviour
         // CheckHeart
         CheckHeart();
 
-        // 如果管理器可连接有效，并且收到过数据包，则认为Alive
-        if (IsConnected())
+        // 管理器有效时处理事件：连接失败的事件在收到数据之前到达
+        if (IsValidate())
         {
             MoveQueuedEventsToExecuting();
             ExecutePacket();
