@@ -127,6 +127,10 @@ public class MyAssetBundle : UnityEngine.MonoBehaviour
 			sVersion = ta.text;
 			Resources.UnloadAsset(ta);
 			m_LocalVersion = PraseVersionInfo(sVersion);
+			if(m_LocalVersion.ContainsKey("ServerUrl"))
+			{
+				m_ServerUrl = m_LocalVersion["ServerUrl"];
+			}
 		}
 
 		if(m_LocalResource)

@@ -8,7 +8,7 @@ public class ResourceDownloader : Downloader
 		{
 			if(assetbundle != null)
 			{
-				ResourceManager.OnDownloadAssetbundle(m_MyName.Replace("_", "/"), assetbundle);
+				ResourceManager.OnDownloadAssetbundle(m_MyName.Substring(0, m_MyName.LastIndexOf("_pack")).Replace("_", "/"), assetbundle);
 			} 
 		}
 		mb.SetDownloadOK(m_MyName, IsLocal());
