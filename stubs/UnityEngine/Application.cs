@@ -60,7 +60,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        // Key state and tilt that the host sets for the next frame.
+        // Key state and tilt that the host sets; a key down lasts one frame.
         public static HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
         public static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         public static Vector3 acceleration;

@@ -41,6 +41,7 @@ namespace UnityEngine
             RunCoroutines();
             Broadcast("LateUpdate");
             RunDestroys(false);
+            Input.keysDown.Clear();
             if (Application.targetFrameRate > 0)
             {
                 float wait = 1f / Application.targetFrameRate - (Time.realtimeSinceStartup - frameStart);
