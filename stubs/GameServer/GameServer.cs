@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading.Tasks;
+using System.Threading;
 
 public class GameServer : IDisposable
 {
@@ -18,7 +18,7 @@ public class GameServer : IDisposable
     public GameServer()
     {
         m_Listener.Start();
-        Task.Run(() => Accept());
+        new Thread(Accept) { IsBackground = true }.Start();
     }
 
     public int Port { get { return ((IPEndPoint)m_Listener.LocalEndpoint).Port; } }
@@ -42,7 +42,7 @@ public class GameServer : IDisposable
             }
             lock (m_Clients) { m_Clients.Add(client); m_Connections++; }
             Send(client, BitConverter.GetBytes(4), BitConverter.GetBytes(0));
-            Task.Run(() => Serve(client));
+            new Thread(() => Serve(client)) { IsBackground = true }.Start();
         }
     }
 

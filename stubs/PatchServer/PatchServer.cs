@@ -2,7 +2,7 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Threading.Tasks;
+using System.Threading;
 
 public class PatchServer : IDisposable
 {
@@ -14,7 +14,7 @@ public class PatchServer : IDisposable
         m_Root = Path.GetFullPath(root);
         m_Listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         m_Listener.Start();
-        Task.Run(() => Serve());
+        new Thread(Serve) { IsBackground = true }.Start();
     }
 
     private void Serve()

@@ -2,7 +2,7 @@
 using System;
 using System.IO;
 using System.Net.Http;
-using System.Threading.Tasks;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -19,7 +19,7 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            Task.Run(() => Fetch());
+            new Thread(Fetch) { IsBackground = true }.Start();
         }
 
         private void Fetch()
@@ -78,7 +78,7 @@ namespace UnityEngine
 
         public Ping(string address)
         {
-            Task.Run(() =>
+            new Thread(() =>
             {
                 try
                 {
@@ -89,7 +89,7 @@ namespace UnityEngine
                 {
                 }
                 m_Done = true;
-            });
+            }) { IsBackground = true }.Start();
         }
 
         public bool isDone { get { return m_Done; } }
