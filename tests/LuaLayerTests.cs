@@ -164,6 +164,8 @@ public class LuaLayerTests : EngineTest
     public void LuaResetRebuildsTheState30FramesLater()
     {
         LuaProxy proxy = BootLua();
+        Application.isPlaying = false;
+        MyAssetBundle.m_Instance.gameObject.SetActive(true);
         proxy.Require("init");
         proxy.DoString("kept = 1 function later() end");
         LuaFrameCallOut callOut = LuaFrameCallOut.GetInstance();
@@ -185,7 +187,7 @@ public class LuaLayerTests : EngineTest
         Assert.Empty(callOut.m_Functions);
         Assert.Null(EasyTouch.On_Drag);
         Assert.Equal(string.Empty, Connection.GetInstance().m_Host);
-        Assert.True(Logged("OnCheckVersion"));
+        Assert.True(Logged("start screen"));
     }
 
     [Fact]

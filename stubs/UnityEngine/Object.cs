@@ -141,6 +141,11 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine)
         {
+            if (!gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+                return null;
+            }
             Coroutine co = new Coroutine();
             co.m_Owner = this;
             co.m_Stack.Push(routine);
