@@ -64,14 +64,12 @@ namespace UnityEngine
         public static HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
         public static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         public static Vector3 acceleration;
-        public static int resetCount;
 
         public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 
         public static void ResetInputAxes()
         {
-            resetCount++;
             keysHeld.Clear();
             keysDown.Clear();
         }
@@ -89,7 +87,6 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write("Log", message); }
-        public static void LogWarning(object message) { Write("Warning", message); }
         public static void LogError(object message) { Write("Error", message); }
         public static void LogException(Exception exception) { Write("Exception", exception); }
     }

@@ -153,8 +153,6 @@ namespace UnityEngine
             if (!co.m_Done) EngineLoop.AddCoroutine(co);
             return co;
         }
-
-        public void StopAllCoroutines() { EngineLoop.StopCoroutines(this); }
     }
 
     public class GameObject : Object
