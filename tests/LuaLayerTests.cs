@@ -90,6 +90,15 @@ public class LuaLayerTests : EngineTest
         Assert.Equal(2L, proxy.DoString("return other")[0]);
         Object.DestroyImmediate(go.GetComponent<LuaScript>());
         Assert.Empty(go.GetComponent<LuaUpdate>().m_LuaScriptList);
+
+        // Destroying an object sends OnDisable before OnDestroy unbinds the script.
+        proxy.m_ScriptContainer["ui.gone"] = Pack("ui.gone = {} function ui.gone.OnDisable(h) offs = (offs or 0) + 1 end");
+        GameObject gone = new GameObject("gone");
+        proxy.BindScript(gone, "ui.gone");
+        EngineLoop.Frame();
+        Object.Destroy(gone);
+        EngineLoop.Frame();
+        Assert.Equal(1L, proxy.DoString("return offs")[0]);
     }
 
     [Fact]

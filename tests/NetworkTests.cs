@@ -48,6 +48,13 @@ public class NetworkTests : EngineTest
         Assert.True(EngineLoop.RunUntil(() => Arrived().Length == 3, 300));
         Assert.Equal(new[] { "net.OnPacketArrived 8", "net.OnPacketArrived 8", "net.OnPacketArrived 12" }, Arrived());
         Assert.Equal(PacketOf(7, 8), Datapack.GetUnpackInst().m_Buff);
+
+        // A length of 0 sends the rest of the array from the start index.
+        byte[] tail = new byte[10];
+        PacketOf(9).CopyTo(tail, 2);
+        c.SendData(tail, 2, 0);
+        Assert.True(EngineLoop.RunUntil(() => Arrived().Length == 4, 300));
+        Assert.Equal(PacketOf(9), m_Server.m_Received[2]);
     }
 
     [Fact]

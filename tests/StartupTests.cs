@@ -29,7 +29,7 @@ public class StartupTests : EngineTest
         CopyDir(Path.Combine(Root, "001_JSON", "Resources"), Path.Combine(m_Game, "b", "Resources"));
         Application.dataPath = m_Game;
         Patch("ServerList.1.0.4.json", "{\"servers\":[]}");
-        Patch("updategonggao.1.0.4.json", "{\"text\":\"hi\"}");
+        Patch("updategonggao.1.0.4.json", "{\"title\":\"公告\",\"text\":\"欢迎\"}");
     }
 
     public override void Dispose()
@@ -102,7 +102,7 @@ public class StartupTests : EngineTest
         Boot();
         Assert.True(Started());
         Assert.True(Logged("jsondata.Set ServerList {\"servers\":[]}"));
-        Assert.True(Logged("jsondata.Set updategonggao {\"text\":\"hi\"}"));
+        Assert.True(Logged("jsondata.Set updategonggao {\"title\":\"公告\",\"text\":\"欢迎\"}"));
         Assert.Null(GameObject.Find("UILoading"));
         Assert.Null(GameObject.Find("downloader"));
     }

@@ -335,7 +335,7 @@ public class Connection : MonoBehaviour
             // A length of 0 means the whole array from iStartIndex.
             if (iLength == 0)
             {
-                iLength = bytes.Length;
+                iLength = bytes.Length - iStartIndex;
             }
 
             // More than 1028 bytes drops the link rather than splitting the data.

@@ -41,7 +41,17 @@ public class GameServer : IDisposable
                 return;
             }
             lock (m_Clients) { m_Clients.Add(client); m_Connections++; }
-            Send(client, BitConverter.GetBytes(4), BitConverter.GetBytes(0));
+            try
+            {
+                Send(client, BitConverter.GetBytes(4), BitConverter.GetBytes(0));
+            }
+            catch (Exception)
+            {
+                // The client closed at once: drop it.
+                lock (m_Clients) m_Clients.Remove(client);
+                client.Close();
+                continue;
+            }
             new Thread(() => Serve(client)) { IsBackground = true }.Start();
         }
     }

@@ -13,25 +13,17 @@ namespace LuaInterface
     {
         private Lua m_Lua = new Lua();
 
-        // Scripts reach the game's classes through the CLR package (import).
+        // Scripts reach the game's classes through the CLR package (import); strings pass as UTF-8.
         public LuaState()
         {
+            m_Lua.State.Encoding = System.Text.Encoding.UTF8;
             m_Lua.LoadCLRPackage();
         }
 
-        // Runs the chunk with env as its globals, or the state's globals when env is null.
+        // Runs the chunk on the state's globals; LuaProxy passes no env.
         public object[] DoString(string chunk, string chunkName, LuaTable env)
         {
-            if (env == null)
-            {
-                return m_Lua.DoString(chunk, chunkName);
-            }
-            object[] loaded = m_Lua.GetFunction("load").Call(chunk, chunkName, "t", env);
-            if (loaded[0] == null)
-            {
-                throw new NLua.Exceptions.LuaScriptException((string)loaded[1], chunkName);
-            }
-            return ((LuaFunction)loaded[0]).Call();
+            return m_Lua.DoString(chunk, chunkName);
         }
 
         // The value at a dotted path, or null where a part of it is missing.

@@ -209,12 +209,19 @@ namespace UnityEngine
 
         internal static void DestroyNow(Object obj)
         {
+            DestroyNow(obj, false);
+        }
+
+        // A destroyed object and its children get OnDisable, all of them, before any OnDestroy.
+        private static void DestroyNow(Object obj, bool disabled)
+        {
             if (ReferenceEquals(obj, null) || obj.m_Destroyed) return;
             GameObject go = obj as GameObject;
             if (go != null)
             {
-                foreach (Transform child in go.transform) DestroyNow(child.gameObject);
-                foreach (Component c in go.m_Components.ToArray()) DestroyNow(c);
+                if (!disabled && go.activeInHierarchy) OnActiveChanged(go, false);
+                foreach (Transform child in go.transform) DestroyNow(child.gameObject, true);
+                foreach (Component c in go.m_Components.ToArray()) DestroyNow(c, true);
                 go.m_Destroyed = true;
                 if (go.transform.parent != null) go.transform.parent.m_Children.Remove(go.transform);
                 s_Objects.Remove(go);
@@ -226,7 +233,7 @@ namespace UnityEngine
                 Behaviour b = comp as Behaviour;
                 if (b != null && b.m_Awoken)
                 {
-                    if (b.enabled && b.gameObject.activeInHierarchy) Invoke(b, "OnDisable");
+                    if (!disabled && b.enabled && b.gameObject.activeInHierarchy) Invoke(b, "OnDisable");
                     Invoke(b, "OnDestroy");
                 }
                 StopCoroutines(comp as MonoBehaviour);
