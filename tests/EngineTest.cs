@@ -83,9 +83,7 @@ public abstract class EngineTest : IDisposable
     // A pack entry as Require and JsonDownloader read it: 8 characters, then the reversed LuaDES text.
     protected static string Pack(string text)
     {
-        char[] a = LuaDES.EncryptDES(text).ToCharArray();
-        Array.Reverse(a);
-        return "12345678" + new string(a);
+        return LocalScript.PackScript(text);
     }
 
     private static string FindRoot()

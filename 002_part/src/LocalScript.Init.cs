@@ -10,8 +10,7 @@ public partial class LocalScript {
     public static string[] m_ScriptNames = { "init", "jsondata", "net", "gameplatform" };
 
     /// <summary>
-    /// Fills m_Scripts once, each script stored as a pack holds it: 8 characters, then the reversed
-    /// LuaDES text.
+    /// Fills m_Scripts once, each script as a pack holds it.
     /// </summary>
     public static void Init()
     {
@@ -23,10 +22,18 @@ public partial class LocalScript {
         foreach (string sName in m_ScriptNames)
         {
             TextAsset ta = Resources.Load("LocalScript/" + sName + ".lua") as TextAsset;
-            char[] array = LuaDES.EncryptDES(ta.text).ToCharArray();
-            Array.Reverse(array);
-            scripts[sName] = Guid.NewGuid().ToString("N").Substring(0, 8) + new string(array);
+            scripts[sName] = PackScript(ta.text);
         }
         m_Scripts = scripts;
+    }
+
+    /// <summary>
+    /// A script as a pack holds it: 8 characters, then the reversed LuaDES text.
+    /// </summary>
+    public static string PackScript(string sText)
+    {
+        char[] array = LuaDES.EncryptDES(sText).ToCharArray();
+        Array.Reverse(array);
+        return "00000000" + new string(array);
     }
 }
