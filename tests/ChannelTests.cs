@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Boomlagoon.JSON;
@@ -99,6 +100,8 @@ public class ChannelTests : EngineTest
         uc.Exit();
         Assert.Equal(new object[] { false, "" }, Last("login").Args);
         Assert.Equal(1, Count("exitSDK"));
+        Channel("Mhgj", "Ledi").Exit();
+        Assert.True(Logged("SendMessage PlatformOnExit has no receiver!"));
     }
 
     const string Order = "{\"order_no\":\"A-1\",\"p_order_no\":\"P-1\",\"good_name\":\"Gem\",\"money\":\"6.9\",\"charge_type\":3,"
@@ -155,6 +158,22 @@ public class ChannelTests : EngineTest
         Assert.Equal(picture, Last("pay").Args[2]);
         Assert.NotNull(new PlatformGoodsPic().GetGoodsPic("../Textures/goodpic/default"));
         Assert.Null(new PlatformGoodsPic().GetGoodsPic("9"));
+    }
+
+    [Fact]
+    public void AnOrderReadsTheSameOnACommaDecimalDeviceAndWithAStringChargeType()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            foreach (object[] mapping in PayMappings())
+            {
+                Channel("Mhgj", (string)mapping[0]).Pay(Order.Replace("\"charge_type\":3", "\"charge_type\":\"3\""));
+                Assert.Equal(mapping[1], Last("pay").Args);
+            }
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]
@@ -307,9 +326,10 @@ public class ChannelTests : EngineTest
         Assert.True(Application.quitRequested);
 
         Channel("Mhgj", "PPS");
+        Input.keysDown.Add(KeyCode.Escape);
         Input.keysHeld.Add(KeyCode.Escape);
         EngineLoop.RunFrames(10);
-        Assert.Equal(2, Count("exitGame"));
+        Assert.Equal(1, Count("exitGame"));
         Input.keysHeld.Clear();
 
         Channel("Mhgj", "Yaowan");

@@ -77,7 +77,7 @@ public class AnZhiAndroidPlatform : PlatformInterface
 		string sSubject = obj["good_name"].Str;
 		// Price is passed as a float taken from the "money" string. float.Parse throws if the
 		// string is not numeric.
-		float fPrice = float.Parse(obj["money"].Str);
+		float fPrice = float.Parse(obj["money"].Str, System.Globalization.CultureInfo.InvariantCulture);
 
 		GetInstance().Call("pay", sTradeNo, fPrice, sSubject);
 

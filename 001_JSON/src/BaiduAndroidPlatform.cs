@@ -61,13 +61,11 @@ public class BaiduAndroidPlatform : PlatformInterface
 	public override void PayJSON (JSONObject obj)
 	{
 		string sTradeNo = obj["order_no"].Str;
-		// ToString serialises the JSON value rather than reading it as a string, so a string value
-		// keeps its quotes.
-		string sPt = obj["charge_type"].ToString();
+		string sPt = obj["charge_type"].Type == JSONValueType.String ? obj["charge_type"].Str : obj["charge_type"].ToString();
 		string sSubject = obj["good_name"].Str;
 		string sCallbackURL = obj["notify_url"].Str;
 		// The price is truncated to whole units; "6.9" becomes 6.
-		int nPrice = (int)float.Parse(obj["money"].Str);
+		int nPrice = (int)float.Parse(obj["money"].Str, System.Globalization.CultureInfo.InvariantCulture);
 
 		GetInstance().Call("pay", sTradeNo, sPt, sSubject, nPrice, sCallbackURL);
 	}		

@@ -81,7 +81,7 @@ public class DownjoyAndroidPlatform : PlatformInterface
 
 	public override void PayJSON (JSONObject obj)
 	{
-		float fPrice = float.Parse(obj["money"].Str);
+		float fPrice = float.Parse(obj["money"].Str, System.Globalization.CultureInfo.InvariantCulture);
 
 		string sOrderNo = obj["order_no"].Str;
 		string sGookName = obj["good_name"].Str;

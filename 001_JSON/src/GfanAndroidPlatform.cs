@@ -80,7 +80,7 @@ public class GfanAndroidPlatform : PlatformInterface
 		string sOrderNo = obj["order_no"].Str;
 		string sGoodName = obj["good_name"].Str;
 		// Money is truncated to an int, so "12.5" is sent as 12.
-		int iMoney = (int)float.Parse(obj["money"].Str);
+		int iMoney = (int)float.Parse(obj["money"].Str, System.Globalization.CultureInfo.InvariantCulture);
 		string sDesc = obj["desc"].Str;
 		
 		// The native pay takes the price last, after the name and description.

@@ -73,7 +73,7 @@ public class KDAndroidPlatform : PlatformInterface
 		
 		string sProductName = obj["good_name"].Str;
 		string sProductDesc = obj["desc"].Str;
-		int iPrice = (int)float.Parse(obj["money"].Str);
+		int iPrice = (int)float.Parse(obj["money"].Str, System.Globalization.CultureInfo.InvariantCulture);
 		
 		// The argument order is player id, price, server, name, description, order number, which
 		// is not the order the fields are read.

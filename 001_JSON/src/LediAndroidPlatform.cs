@@ -66,7 +66,7 @@ public class LediAndroidPlatform : PlatformInterface
 		string sServerId = obj["server_id"].Str;
 		Debug.LogError(sServerId);
 		// The price is truncated to a whole number before it is sent.
-		int iPrice = (int)float.Parse(obj["money"].Str);
+		int iPrice = (int)float.Parse(obj["money"].Str, System.Globalization.CultureInfo.InvariantCulture);
 
 		GetInstance().Call ("pay", sOrderNo, sServerId, iPrice);
 	}

@@ -64,12 +64,12 @@ public class LenovoAndroidPlatform : PlatformInterface
 	public override void PayJSON (JSONObject obj)
 	{
 		string sOrderNo = obj["order_no"].Str;
-		string sPt = obj["charge_type"].ToString();
+		string sPt = obj["charge_type"].Type == JSONValueType.String ? obj["charge_type"].Str : obj["charge_type"].ToString();
 		string sWareid = obj["wares_id"].Str;
 		string sNotifyUrl = obj["notify_url"].Str;
-		int iPrice = (int)float.Parse(obj["money"].Str);
+		int iPrice = (int)float.Parse(obj["money"].Str, System.Globalization.CultureInfo.InvariantCulture);
 
-		// The ware id leads the argument list, and the charge type is serialised JSON.
+		// The ware id leads the argument list and the charge type closes it.
 		GetInstance().Call("pay", sWareid, sOrderNo, iPrice, sNotifyUrl, sPt);
 	}
 }

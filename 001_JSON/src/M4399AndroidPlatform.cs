@@ -78,7 +78,7 @@ public class M4399AndroidPlatform : PlatformInterface
 		// This platform reads "p_order_no" rather than "order_no".
 		string sOrderNo = obj ["p_order_no"].Str;
 		string sGoodDesc = obj ["good_name"].Str;
-		int iPrice = (int)float.Parse (obj ["money"].Str);
+		int iPrice = (int)float.Parse (obj ["money"].Str, System.Globalization.CultureInfo.InvariantCulture);
 
 		GetInstance().Call ("pay", sOrderNo, iPrice, sGoodDesc);
 

@@ -73,14 +73,13 @@ public class MIAndroidPlatform : PlatformInterface
 		string sRolelvl = obj["player_grade"].Str;
 		
 		string sTransID = obj["order_no"].Str;
-		// The charge type is serialised JSON, so a string value keeps its quotes.
-		string sPt = obj["charge_type"].ToString();
+		string sPt = obj["charge_type"].Type == JSONValueType.String ? obj["charge_type"].Str : obj["charge_type"].ToString();
 		
 		string sVip = obj["vip"].Str;
 		
 		
 		// Truncated to whole units, so "30.9" becomes 30.
-		int iPrice = (int)float.Parse(obj["money"].Str);
+		int iPrice = (int)float.Parse(obj["money"].Str, System.Globalization.CultureInfo.InvariantCulture);
 		string sZone = obj["server_name"].Str;
 		string sGuild = obj["guild"].Str;
 		

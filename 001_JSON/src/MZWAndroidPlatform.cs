@@ -61,11 +61,11 @@ public class MZWAndroidPlatform : PlatformInterface
 	public override void PayJSON (JSONObject obj)
 	{
 		string sOrderNo = obj["order_no"].Str;
-		string sPt = obj["charge_type"].ToString();
+		string sPt = obj["charge_type"].Type == JSONValueType.String ? obj["charge_type"].Str : obj["charge_type"].ToString();
 		string sGoodName = obj["good_name"].Str;
 		string sDesc = obj["desc"].Str;
 		// The price is truncated to an int before it is sent.
-		int iPrice = (int)float.Parse(obj["money"].Str);
+		int iPrice = (int)float.Parse(obj["money"].Str, System.Globalization.CultureInfo.InvariantCulture);
 		
 		GetInstance().Call ("pay", sOrderNo, sGoodName, sDesc, iPrice, sPt);
 	}

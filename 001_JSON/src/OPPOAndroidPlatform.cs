@@ -96,7 +96,7 @@ public class OPPOAndroidPlatform : PlatformInterface
 		string sGoodName = obj["good_name"].Str;
 		// good_num must be an integer string, and int.Parse throws otherwise.
 		int iGoodNum = int.Parse(obj["good_num"].Str);
-		int iPrice = (int)float.Parse(obj["money"].Str);
+		int iPrice = (int)float.Parse(obj["money"].Str, System.Globalization.CultureInfo.InvariantCulture);
 		string sPayType = obj["pay_type"].Str;
 		string sDesc = obj["desc"].Str;
 		

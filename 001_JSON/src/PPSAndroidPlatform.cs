@@ -93,7 +93,7 @@ public class PPSAndroidPlatform : PlatformInterface
 		string strOrderNo = obj["order_no"].Str;
 		// Money is parsed as a float and truncated toward zero, so "6.9" is sent as 6. A
 		// non-numeric value throws FormatException.
-		int nMoney = (int)float.Parse(obj["money"].Str);
+		int nMoney = (int)float.Parse(obj["money"].Str, System.Globalization.CultureInfo.InvariantCulture);
 		GetInstance().Call("pay", nMoney, strPlayerId, strServerId, strOrderNo);
 	}
 }

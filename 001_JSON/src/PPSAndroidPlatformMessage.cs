@@ -11,11 +11,11 @@ public class PPSAndroidPlatformMessage : PlatformMessage
 
 	public void Update()
 	{
-		if (Input.GetKey(KeyCode.Escape) 
+		if (Input.GetKeyDown(KeyCode.Escape) 
 			&& GetPlatformInterface().IsLogined()
 			&& m_ExitFrame <= 0)
 		{
-			// Escape is polled with GetKey, so this holds back repeat Exit calls for five frames.
+			// A press within five frames of the last Exit call is held back.
 			m_ExitFrame = 5;
 			GetPlatformInterface().Exit();
         }

@@ -63,8 +63,7 @@ public class PlatformMessage : MonoBehaviour {
 	}
 	
 	public void OnExit(){
-		// The method name "OnExit" is forwarded unchanged, with no "PlatformOn" prefix.
-		gameObject.SendMessage("OnExit");
+		gameObject.SendMessage("PlatformOnExit");
 	}
 
 	public void OnQuit( string sResult )

@@ -79,10 +79,10 @@ public class QihooAndroidPlatform : PlatformInterface
 		int nOrgPrice = 10;
 		string strOrderNo = obj["order_no"].Str;
 		// The charge type is sent to the SDK in the order id slot.
-		string strOrderId = obj["charge_type"].ToString();
+		string strOrderId = obj["charge_type"].Type == Boomlagoon.JSON.JSONValueType.String ? obj["charge_type"].Str : obj["charge_type"].ToString();
 		string strGoodName 	= obj["good_name"].Str;
 		// Truncated toward zero: "6.9" becomes 6.
-		int nMoney = (int)float.Parse(obj["money"].Str);
+		int nMoney = (int)float.Parse(obj["money"].Str, System.Globalization.CultureInfo.InvariantCulture);
 		string strNotifyUrl = obj["notify_url"].Str;
 		// Every pay field is logged, including the notify url.
 		Debug.Log(string.Format("{0} {1} {2} {3} {4} {5} {6} {7}", 

@@ -66,11 +66,11 @@ public class UCAndroidPlatform : UCGameSdk
 		string	strPlayerGrade = obj["player_grade"].Str;
 		int nOrgPrice = 10;
 		string	strOrderNo = obj["order_no"].Str;
-		string  strOrderId = obj["charge_type"].ToString();
+		string  strOrderId = obj["charge_type"].Type == JSONValueType.String ? obj["charge_type"].Str : obj["charge_type"].ToString();
 		string  strGoodName = obj["good_name"].Str;
 		// Unlike the other channels, money stays a float. The server id must be an integer string
 		// or int.Parse throws.
-		float	fMoney = float.Parse(obj["money"].Str);
+		float	fMoney = float.Parse(obj["money"].Str, System.Globalization.CultureInfo.InvariantCulture);
 		string  strNotifyUrl = obj["notify_url"].Str;
 		UCGameSdk.pay(false, fMoney, int.Parse(strServerId), 
 			strsPlayerId, strPlayerName, strPlayerGrade, strOrderNo, strNotifyUrl);

@@ -66,7 +66,7 @@ public class WDJAndroidPlatform : PlatformInterface
 		string strGoodName = obj["good_name"].Str;
 		// Money is truncated and passed as a long, so the Java pay method must take a long: "12.9"
 		// becomes 12.
-		long nMoney = (long)float.Parse(obj["money"].Str);
+		long nMoney = (long)float.Parse(obj["money"].Str, System.Globalization.CultureInfo.InvariantCulture);
 		
 		GetInstance().Call("pay",
 		                   strGoodName,

@@ -105,7 +105,7 @@ public class YaowanAndroidPlatform : PlatformInterface
 		// The goods name is wrapped in full-width parentheses before it is sent.
 		string strGoodName = "（" + obj["good_name"].Str + "）";
 		// Truncated toward zero: "6.9" becomes 6.
-		int nMoney = (int)float.Parse(obj["money"].Str);
+		int nMoney = (int)float.Parse(obj["money"].Str, System.Globalization.CultureInfo.InvariantCulture);
 		string strPayType = obj["pay_type"].Str;
 		string strOrderDesc = obj["desc"].Str;
 		
