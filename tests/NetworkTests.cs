@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -115,6 +117,19 @@ public class NetworkTests : EngineTest
     }
 
     [Fact]
+    public void AServerThatClosesTheLinkIsSeenAtOnceAndReportedOnTheMainThread()
+    {
+        Connect(BootLua());
+        int thread = 0;
+        Action<string, string> onLog = (kind, text) => { if (text == "net.OnDisconnected") thread = Environment.CurrentManagedThreadId; };
+        Debug.logged += onLog;
+        m_Server.Dispose();
+        Assert.True(EngineLoop.RunUntil(() => Logged("net.OnDisconnected"), 300));
+        Debug.logged -= onLog;
+        Assert.Equal(Environment.CurrentManagedThreadId, thread);
+    }
+
+    [Fact]
     public void SendingTooMuchOrWhileNotConnectedDropsTheLink()
     {
         Connection c = Connect(BootLua());
@@ -144,5 +159,40 @@ public class NetworkTests : EngineTest
         EngineLoop.RunFrames(5);
         Assert.False(c.IsValidate());
         Assert.Equal(connections, m_Server.m_Connections);
+    }
+
+    [Fact]
+    public void APendingConnectIsLeftToFinishAndALateOneIsIgnoredAfterAReconnect()
+    {
+        BootLua();
+        Connection c = Connection.GetInstance();
+        // A server whose accept queue is full: a connect to it stays pending.
+        TcpListener full = new TcpListener(IPAddress.Loopback, 0);
+        full.Start(1);
+        Socket[] queued = new Socket[4];
+        for (int i = 0; i < queued.Length; i++)
+        {
+            queued[i] = new Socket(SocketType.Stream, ProtocolType.Tcp);
+            queued[i].ConnectAsync(full.LocalEndpoint);
+        }
+        Thread.Sleep(100);
+        c.ConnectTCP("127.0.0.1", ((IPEndPoint)full.LocalEndpoint).Port);
+        Socket pending = c.m_Socket;
+        Time.frameCount = 299;
+        EngineLoop.RunFrames(2);
+        Assert.Same(pending, c.m_Socket);
+        Assert.False(Logged("net.OnDisconnected"));
+
+        // Each replaced connect ends late, on the socket that replaced it.
+        for (int i = 0; i < 5; i++)
+        {
+            c.Disconnect(false);
+            c.ConnectTCP("127.0.0.1", ((IPEndPoint)full.LocalEndpoint).Port);
+        }
+        c.Disconnect(false);
+        c.ConnectTCP("127.0.0.1", m_Server.Port);
+        Assert.True(EngineLoop.RunUntil(() => Logged("net.OnConnected"), 1000));
+        full.Stop();
+        foreach (Socket s in queued) s.Close();
     }
 }

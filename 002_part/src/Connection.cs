@@ -66,6 +66,14 @@ public class Connection : MonoBehaviour
     // 网络类型
     public NetworkReachability m_NetType;
 
+    // True from ConnectTCP until the link is dropped or its retries run out, so Reconnect leaves a
+    // connect in progress, or a link awaiting its first bytes, to finish.
+    public bool m_bConnecting;
+
+    // Disconnect on a socket thread leaves OnDisconnected to Update, on the main thread.
+    private int m_MainThreadId;
+    private volatile bool m_bDisconnectedEvent;
+
     // 全局单例状态,唯一实例
     public static Connection m_Instance;
 
@@ -98,6 +106,7 @@ public class Connection : MonoBehaviour
     public void Awake()
     {
         m_Instance = this;
+        m_MainThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
         DontDestroyOnLoad(gameObject);
         UpdateCurTime();
     }
@@ -143,18 +152,20 @@ public class Connection : MonoBehaviour
             m_RecvSize = 0;
             m_FirstRecv = 0;
             m_PacketList = new List<Packet>();
+            m_bConnecting = true;
             // Both timers start at connect time so CheckHeart does not count the time before this
             // link existed.
             m_LastSendHeartPacket = m_CurTime;
             SetCurTime2RecvTime();
-            m_Socket.BeginConnect(m_Host, m_Port, MyConnectCallback, null);
+            m_Socket.BeginConnect(m_Host, m_Port, MyConnectCallback, m_Socket);
         }
     }
 
     // 连接回调函数
     private void MyConnectCallback(IAsyncResult result)
     {
-        if (m_Socket != null)
+        // A callback of a socket that a reconnect has since replaced is ignored.
+        if (m_Socket != null && m_Socket == result.AsyncState)
         {
             bool bConnectFailed = false;
             try
@@ -174,10 +185,11 @@ public class Connection : MonoBehaviour
                 if (m_TryTimes < 10)
                 {
                     m_TryTimes++;
-                    m_Socket.BeginConnect(m_Host, m_Port, MyConnectCallback, null);
+                    m_Socket.BeginConnect(m_Host, m_Port, MyConnectCallback, m_Socket);
                 }
                 else
                 {
+                    m_bConnecting = false;
                     try
                     {
                         AddEvent("OnConnectFailed");
@@ -195,7 +207,7 @@ public class Connection : MonoBehaviour
                 {
                     // The first read starts at offset 0 because m_RecvSize was reset in
                     // ConnectTCP.
-                    m_Socket.BeginReceive(m_RecvBuff, 0, m_PerRecvSize, SocketFlags.None, MyReceiveCallback, null);
+                    m_Socket.BeginReceive(m_RecvBuff, 0, m_PerRecvSize, SocketFlags.None, MyReceiveCallback, m_Socket);
                 }
                 catch (SocketException se)
                 {
@@ -209,7 +221,7 @@ public class Connection : MonoBehaviour
     // 异步接收回调函数
     private void MyReceiveCallback(IAsyncResult result)
     {
-        if (m_Socket == null)
+        if (m_Socket == null || m_Socket != result.AsyncState)
         {
             return;
         }
@@ -223,7 +235,8 @@ public class Connection : MonoBehaviour
         try
         {
             iRecvLen = m_Socket.EndReceive(result);
-            if (iRecvLen < 0)
+            // 0 bytes: the server closed the link.
+            if (iRecvLen <= 0)
             {
                 Disconnect(false);
                 return;
@@ -239,7 +252,7 @@ public class Connection : MonoBehaviour
             }
             else
             {
-                m_Socket.BeginReceive(m_RecvBuff, m_RecvSize, m_PerRecvSize, SocketFlags.None, MyReceiveCallback, null);
+                m_Socket.BeginReceive(m_RecvBuff, m_RecvSize, m_PerRecvSize, SocketFlags.None, MyReceiveCallback, m_Socket);
             }
             return;
         }
@@ -311,7 +324,7 @@ public class Connection : MonoBehaviour
             {
                 // Appends after the unconsumed bytes. The buffer holds m_MaxRecvSize * 2 + 1 =
                 // 2097161 bytes.
-                m_Socket.BeginReceive(m_RecvBuff, m_RecvSize, m_PerRecvSize, SocketFlags.None, MyReceiveCallback, null);
+                m_Socket.BeginReceive(m_RecvBuff, m_RecvSize, m_PerRecvSize, SocketFlags.None, MyReceiveCallback, m_Socket);
             }
             catch(SocketException se)
             {
@@ -359,7 +372,7 @@ public class Connection : MonoBehaviour
                 try
                 {
                     packet.m_bInSend = true;
-                    m_Socket.BeginSend(packet.m_Buff, packet.m_SendPos, (packet.m_Buff.Length - packet.m_SendPos), SocketFlags.None, MySendCallback, null);
+                    m_Socket.BeginSend(packet.m_Buff, packet.m_SendPos, (packet.m_Buff.Length - packet.m_SendPos), SocketFlags.None, MySendCallback, m_Socket);
                 }
                 catch(SocketException se)
                 {
@@ -381,6 +394,11 @@ public class Connection : MonoBehaviour
     {
         lock (m_SendLock)
         {
+            if (m_Socket != result.AsyncState)
+            {
+                return;
+            }
+
             if (!IsConnected())
             {
                 Disconnect(false);
@@ -439,7 +457,7 @@ public class Connection : MonoBehaviour
             try
             {
                 packet.m_bInSend = true;
-                m_Socket.BeginSend(packet.m_Buff, packet.m_SendPos, (packet.m_Buff.Length - packet.m_SendPos), SocketFlags.None, MySendCallback, null);
+                m_Socket.BeginSend(packet.m_Buff, packet.m_SendPos, (packet.m_Buff.Length - packet.m_SendPos), SocketFlags.None, MySendCallback, m_Socket);
             }
             catch (SocketException se)
             {
@@ -480,10 +498,14 @@ public class Connection : MonoBehaviour
                 m_PacketList = new List<Packet>();
                 if (m_Socket != null)
                 {
-                    m_Socket.Close();
+                    // m_Socket is cleared first, so the callbacks that Close ends see that their
+                    // socket is gone.
+                    Socket socket = m_Socket;
                     m_Socket = null;
+                    socket.Close();
                 }
                 m_FirstRecv = 0;
+                m_bConnecting = false;
                 Datapack.ClearAllPacketData();
                 SetCurTime2RecvTime();
                 // Clearing the host stops FixedUpdate and Reconnect from reconnecting
@@ -492,9 +514,16 @@ public class Connection : MonoBehaviour
                 {
                     ResetData();
                 }
-                // Called directly rather than queued, because the queues were just emptied and
-                // Update only dispatches while a socket exists.
-                OnEvent("OnDisconnected");
+                // Not queued, because the queues were just emptied and Update only dispatches while
+                // a socket exists: called here on the main thread, else flagged for Update.
+                if (System.Threading.Thread.CurrentThread.ManagedThreadId == m_MainThreadId)
+                {
+                    OnEvent("OnDisconnected");
+                }
+                else
+                {
+                    m_bDisconnectedEvent = true;
+                }
             }
         }
     }
@@ -630,6 +659,12 @@ public class Connection : MonoBehaviour
         // CheckHeart
         CheckHeart();
 
+        if (m_bDisconnectedEvent)
+        {
+            m_bDisconnectedEvent = false;
+            OnEvent("OnDisconnected");
+        }
+
         // 管理器有效时处理事件：连接失败的事件在收到数据之前到达
         if (IsValidate())
         {
@@ -720,7 +755,7 @@ public class Connection : MonoBehaviour
 
     public void Reconnect()
     {
-        if (!string.IsNullOrEmpty(m_Host) && !IsConnected())
+        if (!string.IsNullOrEmpty(m_Host) && !IsConnected() && !m_bConnecting)
         {
             Debug.Log("尝试重连");
             // Clears a socket that exists but is not counted as connected, since ConnectTCP
