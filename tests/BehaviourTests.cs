@@ -133,6 +133,13 @@ public class BehaviourTests : EngineTest
         Assert.False(later.enabled);
         System.Type.GetType("LockScreen, Assembly-CSharp").GetMethod("EnableLock").Invoke(null, new object[] { false });
         Assert.True(cam.enabled && later.enabled);
+
+        // An older locker destroyed after a newer one woke leaves the newer one in charge.
+        GameObject older = GameObject.Find("locker");
+        new GameObject("newer").AddComponent(System.Type.GetType("LockScreen, Assembly-CSharp"));
+        Object.DestroyImmediate(older);
+        System.Type.GetType("LockScreen, Assembly-CSharp").GetMethod("EnableLock").Invoke(null, new object[] { true });
+        Assert.False(cam.enabled);
         UIInput.selection = null;
     }
 

@@ -277,17 +277,19 @@ public class ChannelTests : EngineTest
         EngineLoop.Frame();
         Assert.True(Logged("gameplatform.OnLogout bye"));
 
-        UnityEngine.Object.DestroyImmediate(go);
-        Channel("Mhgj", "AnZhi");
-        go = GameObject.Find("GamePlatform");
-        go.SendMessage("OnSwitchAccount", "early");
-        EngineLoop.RunFrames(30);
-        proxy.Init();
-        EngineLoop.RunFrames(30);
-        Assert.False(Logged("gameplatform.OnSwitchAccount early"));
-        go.SendMessage("OnSwitchAccount", "late");
-        EngineLoop.Frame();
-        Assert.True(Logged("gameplatform.OnSwitchAccount late"));
+        foreach (string platform in new[] { "AnZhi", "Baidu", "Gfan", "KD", "Yaowan" })
+        {
+            UnityEngine.Object.DestroyImmediate(go);
+            proxy = BootLua();
+            Channel("Mhgj", platform);
+            go = GameObject.Find("GamePlatform");
+            go.SendMessage("OnSwitchAccount", platform);
+            EngineLoop.RunFrames(30);
+            Assert.False(Logged("gameplatform.OnSwitchAccount " + platform));
+            proxy.Init();
+            EngineLoop.Frame();
+            Assert.True(Logged("gameplatform.OnSwitchAccount " + platform), platform);
+        }
     }
 
     [Fact]

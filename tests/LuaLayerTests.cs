@@ -102,6 +102,24 @@ public class LuaLayerTests : EngineTest
     }
 
     [Fact]
+    public void AScriptThatFailedToLoadIsPassedOverAndASecondComponentSharesTheHelpers()
+    {
+        LuaProxy proxy = BootLua();
+        proxy.m_ScriptContainer["ui.broken"] = Pack("ui = ui or {} function ui.broken(");
+        proxy.m_ScriptContainer["ui.panel"] = Pack(PanelScript);
+        proxy.m_ScriptContainer["ui.other"] = Pack("ui = ui or {} ui.other = {} function ui.other.Update(h) other = (other or 0) + 1 end");
+        GameObject go = new GameObject("panel");
+        proxy.BindScript(go, "ui.broken");
+        proxy.BindScript(go, "ui.panel");
+        LuaScript second = go.AddComponent<LuaScript>();
+        second.AddScript("ui.other");
+        second.InitScript();
+        EngineLoop.Frame();
+        Assert.Equal("Awake:panel,Start:LuaStart,Update,", proxy.DoString("return trace")[0]);
+        Assert.Equal(1L, proxy.DoString("return other")[0]);
+    }
+
+    [Fact]
     public void AScriptWithResetAndStartGetsStartOnce()
     {
         LuaProxy proxy = BootLua();

@@ -185,6 +185,8 @@ public class StartupTests : EngineTest
         Assert.Equal(1, mb.CompareVersion("1.0.10", "1.0.9"));
         Assert.Equal(0, mb.CompareVersion("1.0.4", "1.0.4"));
         Assert.Equal(-1, mb.CompareVersion("1.0.4", "1.1.0"));
+        Assert.Equal(1, mb.CompareVersion("1.0.4.1", "1.0.4"));
+        Assert.Equal(-1, mb.CompareVersion("1.0", "1.0.4"));
     }
 
     [Fact]

@@ -74,7 +74,7 @@ public class Downloader : MonoBehaviour
                 string sError = m_WWW.error;
                 m_WWW.Dispose();
                 m_WWW = null;
-                if( sUrl == m_Url )
+                if( string.IsNullOrEmpty(m_LocalUrl) )
                 {
                     if( Application.internetReachability == NetworkReachability.NotReachable )
                     {

@@ -90,6 +90,14 @@ public class EyeAnim : MonoBehaviour {
             }
         }
 	}
+    void OnDestroy()
+    {
+        // An eye destroyed while playing gives its slot back.
+        if (IsPlaying())
+        {
+            m_AnimAmount--;
+        }
+    }
     bool IsPlaying()
     {
         return (m_Frame != null && m_CurIdx >= 0 && m_CurIdx < m_Frame.Length);

@@ -46,6 +46,11 @@ public class GameEventHander:MonoBehaviour {
         }
         else
         {
+            // A release stops the drag trail too.
+            if (s_DragObj != null)
+            {
+                s_Particle.emissionRate = 0;
+            }
             GameObject TempClick = ResourceManager.Instantiate("Loading/Prefabs/Effect/Scenes/UI_pinmudianji", "click") as GameObject;
             GameObject parent = GameObject.Find("ClickCamera");
             ResourceManager.AddChild(parent, TempClick);

@@ -14,7 +14,11 @@ class LockScreen : MonoBehaviour
 
     public void OnDestroy()
     {
-        g_Locker = null;
+        // A later instance that took g_Locker over keeps it.
+        if (g_Locker == this)
+        {
+            g_Locker = null;
+        }
     }
 
     public void Update()

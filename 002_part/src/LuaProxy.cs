@@ -121,6 +121,12 @@ public class LuaProxy : MonoBehaviour {
             sFile = LuaDES.DecryptDES(new string(array));
         }
 
+        // A script in no pack, with local scripts off, is reported as not found.
+        if (sFile == null) {
+            DebugView.LogError("chunk " + sScriptName + " not found");
+            return;
+        }
+
         //convert to char array
         char[] data = sFile.ToCharArray();
 

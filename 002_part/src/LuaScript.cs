@@ -140,10 +140,9 @@ public class LuaScript : MonoBehaviour {
 				{
 					// There is one helper per message per game object, and all scripts on that
 					// object share it.
-					if (null != gameObject.GetComponent(sMsgName))
-						continue;
-					
-					message = gameObject.AddComponent(sMsgName) as BaseMessage;
+					message = gameObject.GetComponent(sMsgName) as BaseMessage;
+					if (null == message)
+						message = gameObject.AddComponent(sMsgName) as BaseMessage;
 					message.AddScript( this );
 				}
 			}
@@ -167,7 +166,7 @@ public class LuaScript : MonoBehaviour {
 				continue;
 			
 			table = m_LuaTableDict[script];
-			if( false == table.Contains(sFunc) )
+			if( null == table || false == table.Contains(sFunc) )
 				continue;
 			proxy.CallFunction( string.Format("{0}.{1}", script, sFunc), args );
 		}

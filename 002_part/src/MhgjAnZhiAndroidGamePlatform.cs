@@ -78,18 +78,15 @@ public class MhgjAnZhiAndroidGamePlatform : MonoBehaviour
             // Example: focus at frame 0 means the first send comes on the 30th Update after it.
             if( m_FocuseFrame >= 30 && m_Event.Count > 0 )
             {
-                // The lists are copied and cleared before the proxy check. If the scripts are not
-                // all loaded, this batch is not sent.
-                List<string> vEvent = new List<string>( m_Event );
-                List<string> vParam = new List<string>( m_Param );
-                m_Event.Clear();
-                m_Param.Clear();
-
                 LuaProxy pLuaProxy = LuaProxy.GetInstance();
                 // Unlike the unguarded channels, this one also waits for IsLoadAll before calling
                 // any script.
                 if( pLuaProxy != null && pLuaProxy.IsLoadAll() )
                 {
+                    List<string> vEvent = new List<string>( m_Event );
+                    List<string> vParam = new List<string>( m_Param );
+                    m_Event.Clear();
+                    m_Param.Clear();
                     pLuaProxy.Require( "gameplatform" );
                     for( int i = 0; i < vEvent.Count; ++i ){
                         string sEvent = vEvent[i];

@@ -78,16 +78,13 @@ public class MhgjBaiduAndroidGamePlatform : MonoBehaviour
             // Sending needs at least 30 counted frames and a non-empty queue.
             if( m_FocuseFrame >= 30 && m_Event.Count > 0 )
             {
-                // The lists are copied and cleared before the load check. When IsLoadAll is false,
-                // the copied events are not sent.
-                List<string> vEvent = new List<string>( m_Event );
-                List<string> vParam = new List<string>( m_Param );
-                m_Event.Clear();
-                m_Param.Clear();
-
                 LuaProxy pLuaProxy = LuaProxy.GetInstance();
                 if( pLuaProxy != null && pLuaProxy.IsLoadAll() )
                 {
+                    List<string> vEvent = new List<string>( m_Event );
+                    List<string> vParam = new List<string>( m_Param );
+                    m_Event.Clear();
+                    m_Param.Clear();
                     pLuaProxy.Require( "gameplatform" );
                     for( int i = 0; i < vEvent.Count; ++i ){
                         string sEvent = vEvent[i];

@@ -86,16 +86,13 @@ public class MhgjGfanAndroidGamePlatform : MonoBehaviour
             // Example: after focus, the 30th Update sends everything queued so far.
             if( m_FocuseFrame >= 30 && m_Event.Count > 0 )
             {
-                // The snapshot and clear come before the IsLoadAll check, so a batch taken while
-                // loading is not sent.
-                List<string> vEvent = new List<string>( m_Event );
-                List<string> vParam = new List<string>( m_Param );
-                m_Event.Clear();
-                m_Param.Clear();
-
                 LuaProxy pLuaProxy = LuaProxy.GetInstance();
                 if( pLuaProxy != null && pLuaProxy.IsLoadAll() )
                 {
+                    List<string> vEvent = new List<string>( m_Event );
+                    List<string> vParam = new List<string>( m_Param );
+                    m_Event.Clear();
+                    m_Param.Clear();
                     pLuaProxy.Require( "gameplatform" );
                     for( int i = 0; i < vEvent.Count; ++i ){
                         string sEvent = vEvent[i];

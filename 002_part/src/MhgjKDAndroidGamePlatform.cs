@@ -86,16 +86,13 @@ public class MhgjKDAndroidGamePlatform : MonoBehaviour
             // A send needs at least 30 counted frames and at least one queued event.
             if( m_FocuseFrame >= 30 && m_Event.Count > 0 )
             {
-                // The lists are cleared before the IsLoadAll check, so events taken while loading
-                // are not sent.
-                List<string> vEvent = new List<string>( m_Event );
-                List<string> vParam = new List<string>( m_Param );
-                m_Event.Clear();
-                m_Param.Clear();
-
                 LuaProxy pLuaProxy = LuaProxy.GetInstance();
                 if( pLuaProxy != null && pLuaProxy.IsLoadAll() )
                 {
+                    List<string> vEvent = new List<string>( m_Event );
+                    List<string> vParam = new List<string>( m_Param );
+                    m_Event.Clear();
+                    m_Param.Clear();
                     pLuaProxy.Require( "gameplatform" );
                     for( int i = 0; i < vEvent.Count; ++i ){
                         string sEvent = vEvent[i];

@@ -90,17 +90,16 @@ public class MhgjYaowanAndroidGamePlatform : MonoBehaviour
 			// Waits 30 frames after focus returns before sending queued events to Lua.
 			if (m_FocuseFrame >= 30 && m_Event.Count > 0)
 			{
-				// The queue is copied and cleared first, so callbacks arriving during dispatch
-				// wait for a later frame. If Lua is not loaded, the cleared events are lost.
-				List<string> tempEvent = new List<string>(m_Event);
-				List<string> tempParam = new List<string>(m_Param);
-				m_Event.Clear();
-				m_Param.Clear();
-                Debug.Log("1 gp");
-				
 				LuaProxy lua = LuaProxy.GetInstance();
 				if (lua != null && lua.IsLoadAll())
 				{
+					// The queue is copied and cleared first, so callbacks arriving during dispatch
+					// wait for a later frame.
+					List<string> tempEvent = new List<string>(m_Event);
+					List<string> tempParam = new List<string>(m_Param);
+					m_Event.Clear();
+					m_Param.Clear();
+					Debug.Log("1 gp");
 					lua.Require("gameplatform");
 					for (int i=0;i<tempEvent.Count;i++)
 					{

@@ -198,17 +198,20 @@ public class MyAssetBundle : UnityEngine.MonoBehaviour
 
 
 	//用来检查两个版本哪个大,如果v1大返回1,相等返回0,小于返回-1
+	// A part that one version lacks counts as 0, so "1.0" equals "1.0.0".
 	public int CompareVersion(string v1, string v2)
 	{
 		string[] nums1 = v1.Split('.');
 		string[] nums2 = v2.Split('.');
 		
-		for (int i = 0; i < nums1.Length; i++) {
-			if(int.Parse(nums1[i]) > int.Parse(nums2[i]))
+		for (int i = 0; i < nums1.Length || i < nums2.Length; i++) {
+			int n1 = i < nums1.Length ? int.Parse(nums1[i]) : 0;
+			int n2 = i < nums2.Length ? int.Parse(nums2[i]) : 0;
+			if(n1 > n2)
 			{
 				return 1;
 			}
-			else if(int.Parse(nums1[i]) < int.Parse(nums2[i]))
+			else if(n1 < n2)
 			{
 				return -1;
 			}
@@ -394,6 +397,7 @@ public class MyAssetBundle : UnityEngine.MonoBehaviour
 							iConnectTime = p.time;
 							sUrl = tryUrl;
 						}
+						p.DestroyPing();
 						if(iConnectTime < 50)
 						{
 							break;
