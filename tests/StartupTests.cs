@@ -25,8 +25,7 @@ public class StartupTests : EngineTest
         m_Www = Path.Combine(TempDir, "www");
         m_Server = new PatchServer(Directory.CreateDirectory(m_Www).FullName, m_Port);
         m_Game = Path.Combine(TempDir, "game");
-        CopyDir(Path.Combine(Root, "002_part", "Resources"), Path.Combine(m_Game, "a", "Resources"));
-        CopyDir(Path.Combine(Root, "001_JSON", "Resources"), Path.Combine(m_Game, "b", "Resources"));
+        CopyDir(Path.Combine(Root, "Resources"), Path.Combine(m_Game, "Resources"));
         Application.dataPath = m_Game;
         Patch("ServerList.1.0.4.json", "{\"servers\":[]}");
         Patch("updategonggao.1.0.4.json", "{\"title\":\"公告\",\"text\":\"欢迎\"}");
@@ -49,7 +48,7 @@ public class StartupTests : EngineTest
 
     private void LocalVersion(string lines)
     {
-        File.WriteAllText(Path.Combine(m_Game, "a", "Resources", "Version.txt"), lines.Replace("URL", Url));
+        File.WriteAllText(Path.Combine(m_Game, "Resources", "Version.txt"), lines.Replace("URL", Url));
     }
 
     private string Patch(string name, object content, string dir = null)
