@@ -366,7 +366,7 @@ public class Connection : MonoBehaviour
 
             // Only the head of the queue is started here. If a send is already running,
             // MySendCallback chains the next packet once it completes.
-            packet = (Packet)m_PacketList[0];
+            packet = m_PacketList[0];
             if (!packet.m_bInSend)
             {
                 try
@@ -410,7 +410,7 @@ public class Connection : MonoBehaviour
                 return;
             }
 
-            Packet packet = (Packet)m_PacketList[0];
+            Packet packet = m_PacketList[0];
             int remain = packet.m_Buff.Length - packet.m_SendPos;
             int sended = 0;
             try
@@ -453,7 +453,7 @@ public class Connection : MonoBehaviour
                 return;
             }
 
-            packet = (Packet)m_PacketList[0];
+            packet = m_PacketList[0];
             try
             {
                 packet.m_bInSend = true;

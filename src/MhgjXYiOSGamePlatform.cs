@@ -16,7 +16,7 @@ public class MhgjXYiOSGamePlatform : MonoBehaviour {
             // Require is called before each call so the gameplatform module exists even when no
             // earlier script loaded it.
             lua.Require("gameplatform");
-            lua.CallFunction("gameplatform.OnLogin", new object[] { sResult });
+            lua.CallFunction("gameplatform.OnLogin", sResult);
         }
     }
 
@@ -26,7 +26,7 @@ public class MhgjXYiOSGamePlatform : MonoBehaviour {
         if (lua != null && lua.IsLoadAll())
         {
             lua.Require("gameplatform");
-            lua.CallFunction("gameplatform.OnLogout", new object[] { sResult });
+            lua.CallFunction("gameplatform.OnLogout", sResult);
         }
     }
 
@@ -39,7 +39,7 @@ public class MhgjXYiOSGamePlatform : MonoBehaviour {
         if (lua != null && lua.IsLoadAll())
         {
             lua.Require("gameplatform");
-            lua.CallFunction("gameplatform.OnSwitchAccount", new object[] { sResult });
+            lua.CallFunction("gameplatform.OnSwitchAccount", sResult);
         }
     }
 
@@ -49,7 +49,7 @@ public class MhgjXYiOSGamePlatform : MonoBehaviour {
         if (lua != null && lua.IsLoadAll())
         {
             lua.Require("gameplatform");
-            lua.CallFunction("gameplatform.OnQuickReg", new object[] { sResult });
+            lua.CallFunction("gameplatform.OnQuickReg", sResult);
         }
     }
 
@@ -63,7 +63,7 @@ public class MhgjXYiOSGamePlatform : MonoBehaviour {
         if (lua != null && lua.IsLoadAll())
         {
             lua.Require("gameplatform");
-            lua.CallFunction("gameplatform.OnPay", new object[] { sResult });
+            lua.CallFunction("gameplatform.OnPay", sResult);
         }
     }
     #endregion

@@ -105,7 +105,7 @@ public class MhgjYaowanAndroidGamePlatform : MonoBehaviour
 					{
                         string err = tempEvent[i];
                         Debug.Log("2 gp " + err);
-						lua.CallFunction("gameplatform." + tempEvent[i], new object[] { tempParam[i] });
+						lua.CallFunction("gameplatform." + tempEvent[i], tempParam[i]);
 					}
 				}
 			}

@@ -13,7 +13,7 @@ public class MhgjiToolsiOSGamePlatform : MonoBehaviour {
 		if (lua != null)
 		{
 			lua.Require("gameplatform");
-			lua.CallFunction("gameplatform.OnLogin", new object[] { sResult });
+			lua.CallFunction("gameplatform.OnLogin", sResult);
 		}
 	}
 
@@ -23,7 +23,7 @@ public class MhgjiToolsiOSGamePlatform : MonoBehaviour {
 		if (lua != null)
 		{
 			lua.Require("gameplatform");
-			lua.CallFunction("gameplatform.OnLogout", new object[] { sResult });
+			lua.CallFunction("gameplatform.OnLogout", sResult);
 		}
 	}
 
@@ -33,7 +33,7 @@ public class MhgjiToolsiOSGamePlatform : MonoBehaviour {
 		if (lua != null)
 		{
 			lua.Require("gameplatform");
-			lua.CallFunction("gameplatform.OnSwitchAccount", new object[] { sResult });
+			lua.CallFunction("gameplatform.OnSwitchAccount", sResult);
 		}
 	}
 
@@ -43,7 +43,7 @@ public class MhgjiToolsiOSGamePlatform : MonoBehaviour {
 		if (lua != null)
 		{
 			lua.Require("gameplatform");
-			lua.CallFunction("gameplatform.OnQuickReg", new object[] { sResult });
+			lua.CallFunction("gameplatform.OnQuickReg", sResult);
 		}
 	}
 
@@ -56,7 +56,7 @@ public class MhgjiToolsiOSGamePlatform : MonoBehaviour {
 		if (lua != null)
 		{
 			lua.Require("gameplatform");
-			lua.CallFunction("gameplatform.OnPay", new object[] { sResult });
+			lua.CallFunction("gameplatform.OnPay", sResult);
 		}
 	}
 	

@@ -107,7 +107,7 @@ public class ResourceManager : MonoBehaviour
 	public static Object Instantiate(string sResource, string sName)
 	{
 		Object o = GetResource(sResource);
-		Object o2 = Object.Instantiate(o) as Object;
+		Object o2 = Object.Instantiate(o);
 		o2.name = sName;
 		return o2;
 	}
