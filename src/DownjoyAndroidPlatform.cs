@@ -84,14 +84,14 @@ public class DownjoyAndroidPlatform : PlatformInterface
 		float fPrice = float.Parse(obj["money"].Str, System.Globalization.CultureInfo.InvariantCulture);
 
 		string sOrderNo = obj["order_no"].Str;
-		string sGookName = obj["good_name"].Str;
+		string sGoodName = obj["good_name"].Str;
 		string sDesc = obj["desc"].Str;
 		string sPlayerName = obj["player_name"].Str;
 		string sServerName = obj["server_name"].Str;
 
 		// The argument order differs from the order the fields are read: server name comes before
 		// player name.
-		GetInstance().Call("pay", sOrderNo, fPrice, sGookName, sDesc, sServerName, sPlayerName);
+		GetInstance().Call("pay", sOrderNo, fPrice, sGoodName, sDesc, sServerName, sPlayerName);
 	}
 
 }

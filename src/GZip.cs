@@ -16,10 +16,10 @@ public class GZip
         GZipInputStream gs = new GZipInputStream(new MemoryStream(input));
         MemoryStream ms = new MemoryStream();
         int count = 0;
-        byte[] bb = new byte[4096];
-        while ((count = gs.Read(bb, 0, bb.Length)) != 0)
+        byte[] buffer = new byte[4096];
+        while ((count = gs.Read(buffer, 0, buffer.Length)) != 0)
         {
-            ms.Write(bb, 0, count);
+            ms.Write(buffer, 0, count);
         }
         return ms.ToArray();
     }

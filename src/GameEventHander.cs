@@ -29,18 +29,18 @@ public class GameEventHander:MonoBehaviour {
         // Each press or release resets the count, so emission resumes only from the third drag
         // event on.
         s_Count = 0;
-        Vector3 ScreenPos1 = new Vector3();
+        Vector3 screenPos = new Vector3();
         // Maps touch pixels to a centred 640x1136 space: screen centre gives (0,0), bottom-left
         // (-320,-568).
-        ScreenPos1.x = UICamera.currentTouch.pos.x / Screen.width * 640 - 320;
-        ScreenPos1.y = UICamera.currentTouch.pos.y / Screen.height * 1136 - 568;
-        ScreenPos1.z = 0;
-        bool IsPress = (bool)arg;
-        if (IsPress)
+        screenPos.x = UICamera.currentTouch.pos.x / Screen.width * 640 - 320;
+        screenPos.y = UICamera.currentTouch.pos.y / Screen.height * 1136 - 568;
+        screenPos.z = 0;
+        bool bPress = (bool)arg;
+        if (bPress)
         {
             if (s_DragObj != null)
             {
-                s_DragObj.transform.localPosition = ScreenPos1;
+                s_DragObj.transform.localPosition = screenPos;
                 s_Particle.emissionRate = 0;
             }
         }
@@ -56,7 +56,7 @@ public class GameEventHander:MonoBehaviour {
             ResourceManager.AddChild(parent, TempClick);
             // Each release spawns its own click effect, removed after two seconds.
             GameObject.Destroy(TempClick, 2f);
-            TempClick.transform.localPosition = ScreenPos1;
+            TempClick.transform.localPosition = screenPos;
         }
     }
 
@@ -67,20 +67,20 @@ public class GameEventHander:MonoBehaviour {
             return;
         }
         s_Count++;
-        Vector3 ScreenPos1 = new Vector3();
-        ScreenPos1.x = UICamera.currentTouch.pos.x / Screen.width * 640 - 320;
-        ScreenPos1.y = UICamera.currentTouch.pos.y / Screen.height * 1136 - 568;
-        ScreenPos1.z = 0;
+        Vector3 screenPos = new Vector3();
+        screenPos.x = UICamera.currentTouch.pos.x / Screen.width * 640 - 320;
+        screenPos.y = UICamera.currentTouch.pos.y / Screen.height * 1136 - 568;
+        screenPos.z = 0;
         if (s_DragObj == null)
         {
             s_DragObj = ResourceManager.Instantiate("Loading/Prefabs/Effect/Scenes/UI_pinmudianji_01", "clickDrag") as GameObject;
             GameObject parent = GameObject.Find("ClickCamera");
             ResourceManager.AddChild(parent, s_DragObj);
             s_Particle = s_DragObj.GetComponent<ParticleSystem>(); 
-            s_DragObj.transform.localPosition = ScreenPos1;
+            s_DragObj.transform.localPosition = screenPos;
             s_Particle.emissionRate = 0;
         }
-        s_DragObj.transform.localPosition = ScreenPos1;
+        s_DragObj.transform.localPosition = screenPos;
         if (s_Count > 2)
         {
             s_Particle.emissionRate = 30;

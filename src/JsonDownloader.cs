@@ -29,19 +29,19 @@ public class JsonDownloader : Downloader
             if (!name.StartsWith("Pack_Json_")) continue;
 
             name = name.Substring(10);
-            string okText = script.m_Data;
-            okText = okText.Substring(8, okText.Length - 8);
-            char[] charArray = okText.ToCharArray();
-            Array.Reverse(charArray);
+            string sPacked = script.m_Data;
+            sPacked = sPacked.Substring(8, sPacked.Length - 8);
+            char[] packedChars = sPacked.ToCharArray();
+            Array.Reverse(packedChars);
 
-            string okText1 = LuaDES.DecryptDES(new string(charArray));
-            char[] charArray1 = okText1.ToCharArray();
-            if (charArray1.Length > 0 && charArray1[0] == 0xfeff)
+            string sJson = LuaDES.DecryptDES(new string(packedChars));
+            char[] jsonChars = sJson.ToCharArray();
+            if (jsonChars.Length > 0 && jsonChars[0] == 0xfeff)
             {
-                okText1 = new string(charArray1, 1, charArray1.Length - 1);
+                sJson = new string(jsonChars, 1, jsonChars.Length - 1);
             }
 
-            myBundle.OnDownloadJson(name, okText1);
+            myBundle.OnDownloadJson(name, sJson);
         }
         Resources.UnloadUnusedAssets();
 

@@ -103,9 +103,9 @@ public class MhgjYaowanAndroidGamePlatform : MonoBehaviour
 					lua.Require("gameplatform");
 					for (int i=0;i<tempEvent.Count;i++)
 					{
-                        string err = tempEvent[i];
-                        Debug.Log("2 gp " + err);
-						lua.CallFunction("gameplatform." + tempEvent[i], tempParam[i]);
+                        string sEvent = tempEvent[i];
+                        Debug.Log("2 gp " + sEvent);
+						lua.CallFunction("gameplatform." + sEvent, tempParam[i]);
 					}
 				}
 			}

@@ -15,7 +15,7 @@ public class PlatformInterface {
 	// 游戏名称
 	private string						m_GameName;
 	private string						m_OS;
-	private string						m_Perform;
+	private string						m_Platform;
 	
 	public JSONObject					m_LoginArgs = new JSONObject();
 	
@@ -26,13 +26,13 @@ public class PlatformInterface {
 	// 默认根据GamePlatformConfig.txt配置文件创建GetSharedInstance()
 	public static PlatformInterface InitSharedInstanceByConfigFile(){
 		// 从Resource下的GamePlatformConfig.txt读取配置文件 
-		TextAsset txtAsset1 = (TextAsset)Resources.Load("GamePlatformConfig", typeof(TextAsset));
+		TextAsset txtAsset = (TextAsset)Resources.Load("GamePlatformConfig", typeof(TextAsset));
 		// Throws if GamePlatformConfig is missing from Resources, because the cast result is used
 		// without a check.
-		string configPath = txtAsset1.text;
-		Resources.UnloadAsset(txtAsset1);
+		string sConfigText = txtAsset.text;
+		Resources.UnloadAsset(txtAsset);
 		
-		StringReader sr = new StringReader(configPath);
+		StringReader sr = new StringReader(sConfigText);
 		
 		string sGameName = string.Empty;
 		string sPlatform = string.Empty;
@@ -85,7 +85,7 @@ public class PlatformInterface {
 		}
 		
 		string sGameName = m_Interface.m_GameName;
-		string sPlatform = m_Interface.m_Perform;
+		string sPlatform = m_Interface.m_Platform;
 		string sOS       = m_Interface.m_OS;
 		
 		GameObject gameObj = GameObject.Find(PLATFORM_MESSAGE_OBJECT);
@@ -133,7 +133,7 @@ public class PlatformInterface {
 		}
 		
 		m_Interface.m_GameName = sGameName;
-		m_Interface.m_Perform = sPlatform;
+		m_Interface.m_Platform = sPlatform;
 		m_Interface.m_OS = sOS;
 		
 		CreateMessageObject();
@@ -164,7 +164,7 @@ public class PlatformInterface {
 	}
 	
 	public AppInfo GetAppInfo(){
-		return GetAppInfo( m_GameName, m_Perform, m_OS );
+		return GetAppInfo( m_GameName, m_Platform, m_OS );
 	}
 	
 	public static JSONObject GetLoginJSON(){
@@ -177,7 +177,7 @@ public class PlatformInterface {
 	}
 	
 	public virtual string GetPlatformName(){
-		return m_Perform;
+		return m_Platform;
 	}
 	
 	public virtual string GetGameName(){

@@ -36,16 +36,16 @@ public class ResourceManager : MonoBehaviour
 		{
 			UIAtlas ui = dependencies.m_Atlases[i];
 			string sAtlasName = dependencies.m_AtlasesName[i];
-			GameObject al =  GetResource(sAtlasName) as GameObject;
-			UIAtlas ui2 = al.GetComponent<UIAtlas>();
-			if(ui.spriteMaterial != ui2.spriteMaterial)
+			GameObject goAtlas =  GetResource(sAtlasName) as GameObject;
+			UIAtlas loadedAtlas = goAtlas.GetComponent<UIAtlas>();
+			if(ui.spriteMaterial != loadedAtlas.spriteMaterial)
 			{
-				ui.spriteMaterial = ui2.spriteMaterial;
+				ui.spriteMaterial = loadedAtlas.spriteMaterial;
 				nBindAtlasCount++;
 			}
-			if(ui.spriteList != ui2.spriteList)
+			if(ui.spriteList != loadedAtlas.spriteList)
 			{
-				ui.spriteList = ui2.spriteList;
+				ui.spriteList = loadedAtlas.spriteList;
 			}
 		}
 		Debug.Log("bind " + sName + " atlas " + nBindAtlasCount + " cost " + (Time.realtimeSinceStartup - fTime));

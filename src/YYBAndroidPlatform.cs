@@ -83,7 +83,7 @@ public class YYBAndroidPlatform : PlatformInterface
 		string strServerId = obj["server_id"].Str;
 		// The value is rounded, and the cast applies before the multiply: "12.6" gives 13.1, then
 		// 13, then "130".
-		string nMoney = ( ( int )( float.Parse(obj["money"].Str, System.Globalization.CultureInfo.InvariantCulture) + 0.5 ) * 10 ).ToString();
+		string strMoney = ( ( int )( float.Parse(obj["money"].Str, System.Globalization.CultureInfo.InvariantCulture) + 0.5 ) * 10 ).ToString();
 		string strGoodsId = obj["charge_type"].Type == JSONValueType.String ? obj["charge_type"].Str : obj["charge_type"].ToString();
 		
 		string strFile = "Textures/goodpic/" + strGoodsId;
@@ -105,7 +105,7 @@ public class YYBAndroidPlatform : PlatformInterface
 		
 		GetInstance().Call("pay",
 		                   strServerId, 
-		                   nMoney, 
+		                   strMoney, 
 		                   arrImage); 
 	}
 	
