@@ -66,8 +66,7 @@ public class LuaProxy : MonoBehaviour {
             if (m_L == null) {
                 return null;
             }
-            LuaFunction func = null;
-            func = m_L.GetFunction(sFuncName);
+            LuaFunction func = m_L.GetFunction(sFuncName);
             if (func == null) {
                 return null;
             }

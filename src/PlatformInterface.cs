@@ -318,8 +318,7 @@ public class PlatformInterface {
 		// Reads the public static Config.APP_VERSION by reflection and throws if Config or the
 		// field is missing.
 		Type gameCfgCls = Types.GetType("Config", "Assembly-CSharp" );
-		FieldInfo fverStr = null;
-		fverStr = gameCfgCls.GetField("APP_VERSION", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy);
+		FieldInfo fverStr = gameCfgCls.GetField("APP_VERSION", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy);
 		return (string)fverStr.GetValue(null);
 	}
 

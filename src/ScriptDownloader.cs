@@ -4,7 +4,6 @@ public class ScriptDownloader : Downloader {
 
 	public override void	OnDownload(AssetBundle assetbundle, byte[] bytes)
 	{
-		LuaProxy proxy = null;
 		Object[] list = null;
 		if(assetbundle == null)
 		{
@@ -18,7 +17,7 @@ public class ScriptDownloader : Downloader {
 			list = assetbundle.LoadAll();
 		}
 
-		proxy = LuaProxy.GetInstance();		
+		LuaProxy proxy = LuaProxy.GetInstance();
 		proxy.OnDownloadScript(m_MyName, list);
 		Resources.UnloadUnusedAssets();
 
