@@ -56,7 +56,7 @@ public class MyAssetBundle : UnityEngine.MonoBehaviour
 
 	public void DoStart()
 	{
-		m_GameName = "mhgj2";
+		m_GameName = Config.GAME_NAME;
         m_Version = Version.m_Version;
 
         m_VersionFile = "Version." + m_Version + ".txt";
